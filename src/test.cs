@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// This behaviour is empty, so attaching it changes nothing.
+/// </summary>
+public class test: MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start ()
+	{
+		
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	
+	}
+}
