@@ -13,8 +13,8 @@ public class CommonFunc : MonoBehaviour
 	{
 
 		string[] instr_group = new string[] {
-			"abcdefghijklmnopqrstuvwxyzABCDZFGHIJKLMNOPQRSTUVWXYZ1234567890;:,.<>/()*%$#",
-			"abcdefghijklmnopqrstuvwxyzABCDZFGHIJKLMNOPQRSTUVWXYZ1234567890",
+			"abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890;:,.<>/()*%$#",
+			"abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890",
 			"abcdefghijklmnopqrstuvwxyz1234567890"
 		};
 
