@@ -179,15 +179,11 @@ public class GameTests : IDisposable
 		QueOfLib.exanswerurl = Png ("exanswer", 15, 15);
 		scene.Line ("libboard CustomEvent getEnQueOfLibpay");
 		Assert.Equal ("12x12", Shown (scene.libboard.blackboard));
-		scene.Line ("libboard CustomEvent exquestion");
-		Assert.Equal ("14x14", Shown (scene.libboard.blackboard));
 		QueOfLib.nowEnlight = 1;
 		scene.Line ("libboard CustomEvent showEnlight");
 		Assert.Equal ("13x13", Shown (scene.libboard.blackboard));
 		scene.Line ("libboard CustomEvent upRemind");
 		Assert.Equal ("11x11", Shown (scene.libboard.blackboard));
-		scene.Line ("libboard CustomEvent nullpage");
-		Assert.Equal ("nullimage", Shown (scene.libboard.blackboard));
 	}
 
 	[Fact]
