@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using KiiCorp.Cloud.Storage;
 using JsonOrg;
 using UnityEngine.UI;
@@ -43,10 +44,9 @@ public class ShowQueofLib : MonoBehaviour {
 		//if the question is showed,then directly use it,or
 		//else download the question  from kii server
 		if(cevent == "showthis"){
-			// The cache is marked before the server replies. A failed call still leaves the id
-			// set, so a retry shows the stale questionsp.
+			// The id is set only on success. After a failed call or another status, asking again
+			// calls the server again.
 			if(oldquesId != QueOfLib.quesId){
-				oldquesId = QueOfLib.quesId;	
 				KiiServerCodeEntry entry= Kii.ServerCodeEntry("QueInfo");
 				//choose and pass arguments
 				JsonObject rawArg = new JsonObject();
@@ -64,14 +64,15 @@ public class ShowQueofLib : MonoBehaviour {
 					string userstatue = retValue.GetString ("Statue");
 					//get user success
 					if(userstatue == "getQueInfo"){
+						oldquesId = QueOfLib.quesId;
 						QueOfLib.enlightcount = retValue.GetInt("enlightcount");
 						QueOfLib.remindcount = retValue.GetInt("remindcount");
 						QueOfLib.questionurl = retValue.GetString("questionurl");
 						QueOfLib.answerurl = retValue.GetString("answerurl");
 						QueOfLib.score = retValue.GetInt("score");
-						// exanswer is sent as a string. float.Parse uses the current culture and
-						// throws on a non-numeric value.
-						QueOfLib.exanswer = float.Parse(retValue.GetString("exanswer"));
+						// exanswer is sent as a string with a dot. float.Parse throws on a non-numeric
+						// value.
+						QueOfLib.exanswer = float.Parse(retValue.GetString("exanswer"), CultureInfo.InvariantCulture);
 						Debug.Log("get one question is  successed,return value is "+retValue +" excute step is "+ exStep);	
 						// Any status other than "getQueInfo" is ignored, and the board stays as it
 						// was.
@@ -157,7 +158,7 @@ public class ShowQueofLib : MonoBehaviour {
 						QueOfLib.enlights = retValue.GetJsonArray("enlights");
 						QueOfLib.reminds = retValue.GetJsonArray("reminds");
 						QueOfLib.score = retValue.GetInt("score");
-						QueOfLib.exanswer = float.Parse(retValue.GetString("exanswer"));
+						QueOfLib.exanswer = float.Parse(retValue.GetString("exanswer"), CultureInfo.InvariantCulture);
 						Debug.Log("QueOfLib.enlights is "+QueOfLib.enlights);	
 						// This only loads the example question and answer. Hints come from the
 						// board's pay cases.

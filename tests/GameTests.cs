@@ -1,5 +1,6 @@
 using System;
 using System.Buffers.Binary;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using JsonOrg;
@@ -187,13 +188,20 @@ public class GameTests : IDisposable
 	}
 
 	[Fact]
-	public void LibraryQuestionComesFromTheServerOnceAndStaysWhenThereIsNone ()
+	public void LibraryQuestionComesFromTheServerOnceAndIsAskedAgainWhenThereWasNone ()
 	{
 		User ("<PASSWORD>");
 		Write ("buckets/questions/objects/3.json", "{\"questionurl\": \"" + Png ("question", 40, 30) + "\", \"answerurl\": \"" + Png ("answer", 60, 20) + "\", \"enlightcount\": 1, \"remindcount\": 2, \"score\": 5, \"exanswer\": \"12.5\"}");
 		scene.Start ();
 		QueOfLib.quesId = 3;
-		scene.Line ("quelib CustomEvent showthis");
+		// The server sends exanswer with a dot, whatever the device's decimal mark.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
+		try {
+			scene.Line ("quelib CustomEvent showthis");
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Equal ("40x30", Shown (scene.quelib.blackboard));
 		Assert.True (scene.quelib.showque.activeSelf);
 		Assert.Equal (2, QueOfLib.remindcount);
@@ -207,6 +215,9 @@ public class GameTests : IDisposable
 		QueOfLib.quesId = 4;
 		scene.Line ("quelib CustomEvent showthis");
 		Assert.Equal ("40x30", Shown (scene.quelib.blackboard));
+		Write ("buckets/questions/objects/4.json", "{\"questionurl\": \"" + Png ("question4", 50, 10) + "\", \"answerurl\": \"" + Png ("answer4", 60, 20) + "\", \"enlightcount\": 0, \"remindcount\": 0, \"score\": 5, \"exanswer\": \"1\"}");
+		scene.Line ("quelib CustomEvent showthis");
+		Assert.Equal ("50x10", Shown (scene.quelib.blackboard));
 	}
 
 	[Fact]
