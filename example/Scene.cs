@@ -121,7 +121,7 @@ public class Scene
 		return FormattableString.Invariant ($"screen: camera {camera.transform.position} forward {camera.transform.forward} | keypad \"{keypad.myself.text}\" {InputProc.inputRes} | picture {picture.showMap.rect.width} x {picture.showMap.rect.height} | button alpha {button.thisbutton.image.color.a} label alpha {button.thistext.color.a} | board {Shown (board.blackboard)} | libboard {Shown (libboard.blackboard)} | showque {Active (quelib.showque)} disableEnter {Active (quelib.disableEnter)}");
 	}
 
-	static string Shown (Image image)
+	public static string Shown (Image image)
 	{
 		if (image.sprite == null)
 			return "none";

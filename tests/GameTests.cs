@@ -64,8 +64,6 @@ public class GameTests : IDisposable
 		return output.ToString ();
 	}
 
-	static string Shown (Image image) => image.sprite.name != "" ? image.sprite.name : image.sprite.texture.width + "x" + image.sprite.texture.height;
-
 	[Fact]
 	public void CameraMovesToEachPageAndStaysOnAnUnknownMessage ()
 	{
@@ -142,9 +140,9 @@ public class GameTests : IDisposable
 		QueInfo.questionurl = Png ("question", 40, 30);
 		QueInfo.answerurl = Png ("answer", 60, 20);
 		scene.Line ("board CustomEvent showquestion");
-		Assert.Equal ("40x30", Shown (scene.board.blackboard));
+		Assert.Equal ("40 x 30", Scene.Shown (scene.board.blackboard));
 		scene.Line ("board CustomEvent showanswer");
-		Assert.Equal ("60x20", Shown (scene.board.blackboard));
+		Assert.Equal ("60 x 20", Scene.Shown (scene.board.blackboard));
 
 		QueInfo.remindssp.Clear ();
 		QueInfo.enlightssp.Clear ();
@@ -155,16 +153,16 @@ public class GameTests : IDisposable
 		QueInfo.exquestionurl = Png ("exquestion", 14, 14);
 		QueInfo.exanswerurl = Png ("exanswer", 15, 15);
 		scene.Line ("board CustomEvent getReQueInfopay");
-		Assert.Equal ("11x11", Shown (scene.board.blackboard));
+		Assert.Equal ("11 x 11", Scene.Shown (scene.board.blackboard));
 		scene.Line ("board CustomEvent exanswer");
-		Assert.Equal ("15x15", Shown (scene.board.blackboard));
+		Assert.Equal ("15 x 15", Scene.Shown (scene.board.blackboard));
 		QueInfo.nowRemind = 1;
 		scene.Line ("board CustomEvent showRemind");
-		Assert.Equal ("12x12", Shown (scene.board.blackboard));
+		Assert.Equal ("12 x 12", Scene.Shown (scene.board.blackboard));
 		scene.Line ("board CustomEvent upEnlight");
-		Assert.Equal ("13x13", Shown (scene.board.blackboard));
+		Assert.Equal ("13 x 13", Scene.Shown (scene.board.blackboard));
 		scene.Line ("board CustomEvent loading");
-		Assert.Equal ("loadimage", Shown (scene.board.blackboard));
+		Assert.Equal ("loadimage", Scene.Shown (scene.board.blackboard));
 	}
 
 	[Fact]
@@ -179,12 +177,12 @@ public class GameTests : IDisposable
 		QueOfLib.exquestionurl = Png ("exquestion", 14, 14);
 		QueOfLib.exanswerurl = Png ("exanswer", 15, 15);
 		scene.Line ("libboard CustomEvent getEnQueOfLibpay");
-		Assert.Equal ("12x12", Shown (scene.libboard.blackboard));
+		Assert.Equal ("12 x 12", Scene.Shown (scene.libboard.blackboard));
 		QueOfLib.nowEnlight = 1;
 		scene.Line ("libboard CustomEvent showEnlight");
-		Assert.Equal ("13x13", Shown (scene.libboard.blackboard));
+		Assert.Equal ("13 x 13", Scene.Shown (scene.libboard.blackboard));
 		scene.Line ("libboard CustomEvent upRemind");
-		Assert.Equal ("11x11", Shown (scene.libboard.blackboard));
+		Assert.Equal ("11 x 11", Scene.Shown (scene.libboard.blackboard));
 	}
 
 	[Fact]
@@ -202,22 +200,22 @@ public class GameTests : IDisposable
 		} finally {
 			CultureInfo.CurrentCulture = culture;
 		}
-		Assert.Equal ("40x30", Shown (scene.quelib.blackboard));
+		Assert.Equal ("40 x 30", Scene.Shown (scene.quelib.blackboard));
 		Assert.True (scene.quelib.showque.activeSelf);
 		Assert.Equal (2, QueOfLib.remindcount);
 		Assert.Equal (12.5f, QueOfLib.exanswer);
 		scene.Line ("libboard CustomEvent showanswer");
-		Assert.Equal ("60x20", Shown (scene.libboard.blackboard));
+		Assert.Equal ("60 x 20", Scene.Shown (scene.libboard.blackboard));
 
 		File.Delete (Path.Combine (store, "buckets/questions/objects/3.json"));
 		scene.Line ("quelib CustomEvent showthis");
-		Assert.Equal ("40x30", Shown (scene.quelib.blackboard));
+		Assert.Equal ("40 x 30", Scene.Shown (scene.quelib.blackboard));
 		QueOfLib.quesId = 4;
 		scene.Line ("quelib CustomEvent showthis");
-		Assert.Equal ("40x30", Shown (scene.quelib.blackboard));
+		Assert.Equal ("40 x 30", Scene.Shown (scene.quelib.blackboard));
 		Write ("buckets/questions/objects/4.json", "{\"questionurl\": \"" + Png ("question4", 50, 10) + "\", \"answerurl\": \"" + Png ("answer4", 60, 20) + "\", \"enlightcount\": 0, \"remindcount\": 0, \"score\": 5, \"exanswer\": \"1\"}");
 		scene.Line ("quelib CustomEvent showthis");
-		Assert.Equal ("50x10", Shown (scene.quelib.blackboard));
+		Assert.Equal ("50 x 10", Scene.Shown (scene.quelib.blackboard));
 	}
 
 	[Fact]
@@ -228,12 +226,12 @@ public class GameTests : IDisposable
 		scene.Start ();
 		QueOfLib.quesId = 5;
 		scene.Line ("quelib CustomEvent showExQue");
-		Assert.Equal ("noGolden", Shown (scene.quelib.blackboard));
+		Assert.Equal ("noGolden", Scene.Shown (scene.quelib.blackboard));
 		Assert.True (scene.quelib.disableEnter.activeSelf);
 
 		File.Delete (Path.Combine (store, "users", userID, "user.json"));
 		scene.Line ("quelib CustomEvent showExQue");
-		Assert.Equal ("unLegalUser", Shown (scene.quelib.blackboard));
+		Assert.Equal ("unLegalUser", Scene.Shown (scene.quelib.blackboard));
 
 		User ("<PASSWORD>");
 		KiiServerCodeEntry.paid = true;
@@ -242,7 +240,7 @@ public class GameTests : IDisposable
 		} finally {
 			KiiServerCodeEntry.paid = false;
 		}
-		Assert.Equal ("14x14", Shown (scene.quelib.blackboard));
+		Assert.Equal ("14 x 14", Scene.Shown (scene.quelib.blackboard));
 		Assert.False (scene.quelib.disableEnter.activeSelf);
 		Assert.Equal (2f, QueOfLib.exanswer);
 	}
