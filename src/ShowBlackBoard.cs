@@ -86,7 +86,7 @@ public class ShowBlackBoard : MonoBehaviour
 				// Only the first remind is shown at once. The rest load behind it while the user
 				// is already looking.
 				if(i==0){
-					blackboard.sprite = QueInfo.remindssp[0]as Sprite;
+					blackboard.sprite = QueInfo.remindssp[0];
 				}
 			}
 			//get enlights from kii-dilivery
@@ -118,7 +118,7 @@ public class ShowBlackBoard : MonoBehaviour
 				Sprite tempsp = Sprite.Create(myimage ,new Rect(0,0,myimage.width,myimage.height),new Vector2(0.5f,0.5f));
 				QueInfo.enlightssp.Add(tempsp);
 				if(i==0){
-					blackboard.sprite = QueInfo.enlightssp[0]as Sprite;
+					blackboard.sprite = QueInfo.enlightssp[0];
 				}						
 			}
 			//get reminds from kii-dilivery
@@ -142,17 +142,17 @@ public class ShowBlackBoard : MonoBehaviour
 		case "showEnlight" :
 			// nowEnlight must be in 0..Count-1 of the loaded sprites. An empty list or a page
 			// still loading throws here.
-			blackboard.sprite = QueInfo.enlightssp[QueInfo.nowEnlight]as Sprite;
+			blackboard.sprite = QueInfo.enlightssp[QueInfo.nowEnlight];
 			break;
 		case "showRemind" :
-			blackboard.sprite = QueInfo.remindssp[QueInfo.nowRemind]as Sprite;
+			blackboard.sprite = QueInfo.remindssp[QueInfo.nowRemind];
 			break;
 		// Same lookup as "showEnlight", so the caller has already moved nowEnlight.
 		case "upEnlight" :
-			blackboard.sprite = QueInfo.enlightssp[QueInfo.nowEnlight]as Sprite;
+			blackboard.sprite = QueInfo.enlightssp[QueInfo.nowEnlight];
 			break;			
 		case "upRemind" :
-			blackboard.sprite = QueInfo.remindssp[QueInfo.nowRemind]as Sprite;
+			blackboard.sprite = QueInfo.remindssp[QueInfo.nowRemind];
 			break;
 		default :
 			Debug.Log("out control,ShowBlackBoard script get message is "+cevent);

@@ -63,7 +63,7 @@ public class ShowBlackBoardOfLib : MonoBehaviour
 				QueOfLib.remindssp.Add(tempsp);
 				// The first remind is shown at once and later ones keep loading.
 				if(i==0){
-					blackboard.sprite = QueOfLib.remindssp[0]as Sprite;
+					blackboard.sprite = QueOfLib.remindssp[0];
 				}
 			}
 			//get enlights from kii-dilivery
@@ -95,7 +95,7 @@ public class ShowBlackBoardOfLib : MonoBehaviour
 				Sprite tempsp = Sprite.Create(myimage ,new Rect(0,0,myimage.width,myimage.height),new Vector2(0.5f,0.5f));
 				QueOfLib.enlightssp.Add(tempsp);
 				if(i==0){
-					blackboard.sprite = QueOfLib.enlightssp[0]as Sprite;
+					blackboard.sprite = QueOfLib.enlightssp[0];
 				}						
 			}
 			//get reminds from kii-dilivery
@@ -118,16 +118,16 @@ public class ShowBlackBoardOfLib : MonoBehaviour
 			break;
 		case "showEnlight" :
 			// nowEnlight must be within the sprites loaded so far. An empty list throws.
-			blackboard.sprite = QueOfLib.enlightssp[QueOfLib.nowEnlight]as Sprite;
+			blackboard.sprite = QueOfLib.enlightssp[QueOfLib.nowEnlight];
 			break;
 		case "showRemind" :
-			blackboard.sprite = QueOfLib.remindssp[QueOfLib.nowRemind]as Sprite;
+			blackboard.sprite = QueOfLib.remindssp[QueOfLib.nowRemind];
 			break;
 		case "upEnlight" :
-			blackboard.sprite = QueOfLib.enlightssp[QueOfLib.nowEnlight]as Sprite;
+			blackboard.sprite = QueOfLib.enlightssp[QueOfLib.nowEnlight];
 			break;			
 		case "upRemind" :
-			blackboard.sprite = QueOfLib.remindssp[QueOfLib.nowRemind]as Sprite;
+			blackboard.sprite = QueOfLib.remindssp[QueOfLib.nowRemind];
 			break;
 		default :
 			// The text names ShowBlackBoard even though this is the Lib board.
