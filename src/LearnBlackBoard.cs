@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Scales the picture by (1 + nowSize) from its starting size.
@@ -24,8 +23,6 @@ public class LearnBlackBoard : MonoBehaviour
     void Update()
     {
     }
-
-    static Dictionary<string, int> aq;
 
     public void CustomEvent(string resize)
     {
