@@ -117,12 +117,10 @@ public class ShowQueofLib : MonoBehaviour {
 			Debug.Log("oldExqueId is  "+oldExqueId +"   QueOfLib.quesId is  "+ QueOfLib.quesId);
 			// The paid example is also keyed on quesId, and tracked apart from the plain question.
 			if(oldExqueId != QueOfLib.quesId){
-				int enlightLenth = QueOfLib.enlightssp.Count;
 				// Clear the sprite lists and page indexes before the new fetch, because the board
 				// appends to them.
-				QueOfLib.enlightssp.RemoveRange(0,enlightLenth);
-				int remindLenth = QueOfLib.remindssp.Count;
-				QueOfLib.remindssp.RemoveRange(0,remindLenth);
+				QueOfLib.enlightssp.RemoveRange(0,QueOfLib.enlightssp.Count);
+				QueOfLib.remindssp.RemoveRange(0,QueOfLib.remindssp.Count);
 				QueOfLib.nowEnlight = 0;
 				QueOfLib.nowRemind = 0;
 				
