@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class InputProc : MonoBehaviour
 {
     public Text myself;
-    private bool oneDiot = false;
+    private bool oneDot = false;
     private bool minus = false;
     private float decStep = 0.1f;
     private string showinputRes = "";
@@ -32,7 +32,7 @@ public class InputProc : MonoBehaviour
         }
         if (cevent == 12)
         {
-            oneDiot = true;
+            oneDot = true;
             showinputRes += ".";
         }
         // Before the point each digit shifts the value left; after it, digits add at falling place
@@ -40,7 +40,7 @@ public class InputProc : MonoBehaviour
         if (cevent >= 0 && cevent <= 9)
         {
             showinputRes += cevent.ToString();
-            if (oneDiot)
+            if (oneDot)
             {
                 if (minus)
                 {
@@ -70,7 +70,7 @@ public class InputProc : MonoBehaviour
         if (cevent == 10)
         {
             inputRes = 0;
-            oneDiot = false;
+            oneDot = false;
             decStep = 0.1f;
             showinputRes = "";
             minus = false;
